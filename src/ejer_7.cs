@@ -155,7 +155,7 @@ y = my-dy;
 // The dragged position is written back to men so later clicks test against where the piece now is.
 men = Microsoft.SmallBasic.Library.Primitive.SetArrayValue(Microsoft.SmallBasic.Library.Primitive.SetArrayValue(x,Microsoft.SmallBasic.Library.Primitive.GetArrayValue(men,picked),(Microsoft.SmallBasic.Library.Primitive)"x"),men,picked);
 men = Microsoft.SmallBasic.Library.Primitive.SetArrayValue(Microsoft.SmallBasic.Library.Primitive.SetArrayValue(y,Microsoft.SmallBasic.Library.Primitive.GetArrayValue(men,picked),(Microsoft.SmallBasic.Library.Primitive)"y"),men,picked);
-Microsoft.SmallBasic.Library.Shapes.Move(picked,x,y);
+Microsoft.SmallBasic.Library.Shapes.Move(picked,x,y-size*(Microsoft.SmallBasic.Library.Primitive)0.12);
 }
 }
 

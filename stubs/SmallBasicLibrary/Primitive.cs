@@ -19,17 +19,22 @@ namespace Microsoft.SmallBasic.Library
             get
             {
                 double number;
-                double.TryParse(ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out number);
+                IsNumber(out number);
                 return number;
             }
         }
 
-        private bool IsNumber => double.TryParse(ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out _);
+        private bool IsNumber(out double number) => double.TryParse(ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out number);
 
         public static implicit operator Primitive(string text) => new Primitive(text);
         public static implicit operator Primitive(double number) => new Primitive(number.ToString(CultureInfo.InvariantCulture));
 
-        public static Primitive operator +(Primitive a, Primitive b) => a.IsNumber && b.IsNumber ? (Primitive)(a.Number + b.Number) : a.ToString() + b.ToString();
+        public static Primitive operator +(Primitive a, Primitive b)
+        {
+            double x, y;
+            return a.IsNumber(out x) && b.IsNumber(out y) ? (Primitive)(x + y) : a.ToString() + b.ToString();
+        }
+
         public static Primitive operator -(Primitive a, Primitive b) => a.Number - b.Number;
         public static Primitive operator *(Primitive a, Primitive b) => a.Number * b.Number;
         public static Primitive operator -(Primitive a) => -a.Number;

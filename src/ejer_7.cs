@@ -47,14 +47,12 @@ color = (Microsoft.SmallBasic.Library.Primitive)"W=white;B=black;0=SaddleBrown;1
 size = (Microsoft.SmallBasic.Library.Primitive)48d;
 j = (Microsoft.SmallBasic.Library.Primitive)8d;
 while (true) {
-Microsoft.SmallBasic.Library.Primitive rowValue = j;
-Microsoft.SmallBasic.Library.Primitive rowEnd = (Microsoft.SmallBasic.Library.Primitive)1d;
 // The test on -1 < 0 is always true, so only the >= branch runs and j counts down from 8 to 1, one
 // rank per pass.
 if (Microsoft.SmallBasic.Library.Primitive.ConvertToBoolean(((Microsoft.SmallBasic.Library.Primitive)(-1d) < (Microsoft.SmallBasic.Library.Primitive)0d)))
-{if (!Microsoft.SmallBasic.Library.Primitive.ConvertToBoolean((rowValue>=rowEnd)))
+{if (!Microsoft.SmallBasic.Library.Primitive.ConvertToBoolean((j>=(Microsoft.SmallBasic.Library.Primitive)1d)))
 {break;}}else
-{if (!Microsoft.SmallBasic.Library.Primitive.ConvertToBoolean((rowValue<=rowEnd)))
+{if (!Microsoft.SmallBasic.Library.Primitive.ConvertToBoolean((j<=(Microsoft.SmallBasic.Library.Primitive)1d)))
 {break;}}
 // Rank 8 is drawn at the top. With y0 = 30 and size = 48, j = 8 gives y = 30 and j = 1 gives y =
 // 366.
@@ -80,12 +78,10 @@ Microsoft.SmallBasic.Library.GraphicsWindow.FontSize = size;
 pieces = (Microsoft.SmallBasic.Library.Primitive)"P=265F;N=265E;B=265D;R=265C;Q=265B;K=265A;";
 j = (Microsoft.SmallBasic.Library.Primitive)8d;
 while (true) {
-Microsoft.SmallBasic.Library.Primitive rowValue = j;
-Microsoft.SmallBasic.Library.Primitive rowEnd = (Microsoft.SmallBasic.Library.Primitive)1d;
 if (Microsoft.SmallBasic.Library.Primitive.ConvertToBoolean(((Microsoft.SmallBasic.Library.Primitive)(-1d) < (Microsoft.SmallBasic.Library.Primitive)0d)))
-{if (!Microsoft.SmallBasic.Library.Primitive.ConvertToBoolean((rowValue>=rowEnd)))
+{if (!Microsoft.SmallBasic.Library.Primitive.ConvertToBoolean((j>=(Microsoft.SmallBasic.Library.Primitive)1d)))
 {break;}}else
-{if (!Microsoft.SmallBasic.Library.Primitive.ConvertToBoolean((rowValue<=rowEnd)))
+{if (!Microsoft.SmallBasic.Library.Primitive.ConvertToBoolean((j<=(Microsoft.SmallBasic.Library.Primitive)1d)))
 {break;}}
 y = Microsoft.SmallBasic.Library.Primitive.GetArrayValue(pos,(Microsoft.SmallBasic.Library.Primitive)"y0")+((Microsoft.SmallBasic.Library.Primitive)8d-j)*size;
 i = (Microsoft.SmallBasic.Library.Primitive)1d;
